@@ -1,0 +1,8 @@
+namespace VpnClient.Com
+{
+    public class Config
+    {
+        public string UserName = "";
+        public string Password = "";
+    }
+}

@@ -1,0 +1,10 @@
+namespace VpnClient.Com
+{
+    public enum EncryptionT
+    {
+        NONE,
+        OPTIONAL,
+        REQUIRE,
+        REQUIREMAX
+    }
+}
