@@ -6,6 +6,8 @@ namespace VpnClient.Com
 {
     public class Api
     {
+        private static string BaseUrl => Environment.GetEnvironmentVariable("VPN_API_URL") ?? "http://vpn.example/api/";
+
         public static int Login(string userName, string password, out LoginResp loginResp, out string errMsg)
         {
             loginResp = null;
@@ -14,7 +16,7 @@ namespace VpnClient.Com
             password = Crypt.MD5(password);
 
             var sign = Crypt.HmacMD5(string.Format("username={0}&password={1}", userName, password), "YOUR_SIGN_KEY");
-            var url = string.Format("http://vpn.example/api/user_get_app.php?username={0}&password={1}&sign={2}", userName, password, sign);
+            var url = string.Format(BaseUrl + "user_get_app.php?username={0}&password={1}&sign={2}", userName, password, sign);
             
             int statusCode = HttpHelper.HttpGet(url, out var json);
             if (statusCode != -1 && !string.IsNullOrEmpty(json))
@@ -56,7 +58,7 @@ namespace VpnClient.Com
             errMsg = string.Empty;
             nas = null;
 
-            var url = "http://vpn.example/api/getnas.php";
+            var url = BaseUrl + "getnas.php";
 
             int statusCode = HttpHelper.HttpGet(url, out var json);
             if (statusCode != -1 && !string.IsNullOrEmpty(json))

@@ -243,9 +243,9 @@ namespace VpnClient.Window
             // In virtual mode the rows come only from RetrieveVirtualItem, so VirtualListSize must
             // be reset whenever LvNas is replaced.
             LvLines.VirtualMode = true;
+            LvLines.RetrieveVirtualItem += LvLines_RetrieveVirtualItem;
             // Requires InitNas to have built LvNas.
             LvLines.VirtualListSize = LvNas.Count;
-            LvLines.RetrieveVirtualItem += LvLines_RetrieveVirtualItem;
             foreach (ListViewItem item in LvNas)
             {
 
