@@ -81,10 +81,6 @@ namespace DotRas
         {
             lock (entries)
             {
-                if (Contains(item.Name))
-                {
-                    throw new ArgumentException("The phone book already holds an entry named " + item.Name + ".");
-                }
                 entries.Add(item);
             }
         }
@@ -121,10 +117,6 @@ namespace DotRas
 
         public static RasEntry CreateVpnEntry(string name, string phoneNumber, RasVpnStrategy vpnStrategy, RasDevice device)
         {
-            if (device == null)
-            {
-                throw new ArgumentNullException(nameof(device));
-            }
             return new RasEntry { Name = name, PhoneNumber = phoneNumber, VpnStrategy = vpnStrategy, Device = device };
         }
 
