@@ -123,4 +123,22 @@ namespace VpnClient.Tests
             Assert.False(icon.Visible);
         }
     }
+
+    public class ServerDownAtLoadTests : MainWindow
+    {
+        public ServerDownAtLoadTests() : base("http://127.0.0.1:1/api/")
+        {
+        }
+
+        [Fact]
+        public void TheWindowLoadsWithNoLinesAndRefreshListsThemOnceTheServerAnswers()
+        {
+            Assert.Equal(0, Ui(() => LvLines.Items.Count));
+            Assert.Null(Main.Nas);
+            Assert.True(Field<DotRas.RasConnectionWatcher>("rasConnWatcher").EnableRaisingEvents);
+
+            Handle("刷新ToolStripMenuItem_Click");
+            Assert.Equal(6, Ui(() => LvLines.Items.Count));
+        }
+    }
 }

@@ -20,19 +20,19 @@ namespace VpnClient.Tests
     {
         protected readonly Main form;
 
-        protected MainWindow()
+        /// <param name="apiUrl">Where the window finds the account API while it loads, when not the stand-in.</param>
+        protected MainWindow(string apiUrl = null)
         {
+            // Main's static fields as a new process has them.
+            typeof(Main).TypeInitializer.Invoke(null, null);
             Assert.Equal(0, Api.Login("test", "123456", out var loginResp, out _));
             Main.UserName = loginResp.message.username;
             Main.Password = "123456";
             Main.Sessions = loginResp.message.sessions;
             Main.Expiration = loginResp.message.expiration;
-            Main.Nas = null;
-            Main.ListSelectIDS = new System.Collections.Generic.List<int>();
-            Main.ReConn = Main.AutoConn = Main.AutoConning = Main.UsedIpsec = false;
-            Main.protocol = VpnProtocol.L2TP;
-            Main.EncryptionT = EncryptionT.NONE;
 
+            var url = Environment.GetEnvironmentVariable("VPN_API_URL");
+            Environment.SetEnvironmentVariable("VPN_API_URL", apiUrl ?? url);
             Main main = null;
             var shown = new ManualResetEventSlim();
             var ui = new Thread(() =>
@@ -44,6 +44,7 @@ namespace VpnClient.Tests
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
             Assert.True(shown.Wait(30000));
+            Environment.SetEnvironmentVariable("VPN_API_URL", url);
             form = main;
         }
 

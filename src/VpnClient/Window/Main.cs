@@ -25,7 +25,7 @@ namespace VpnClient.Window
         public static extern bool SendMessage(IntPtr hwnd, int wMsg, int wParam, int lParam);
 
         private static List<NasModel> NasModels = null;
-        private static List<ListViewItem> LvNas = null;
+        private static List<ListViewItem> LvNas = new List<ListViewItem>();
 
         public static string UserName = string.Empty;
         public static string Password = string.Empty;
@@ -244,7 +244,7 @@ namespace VpnClient.Window
             // be reset whenever LvNas is replaced.
             LvLines.VirtualMode = true;
             LvLines.RetrieveVirtualItem += LvLines_RetrieveVirtualItem;
-            // Requires InitNas to have built LvNas.
+            // No rows until InitNas has built LvNas from the server's list.
             LvLines.VirtualListSize = LvNas.Count;
             foreach (ListViewItem item in LvNas)
             {
