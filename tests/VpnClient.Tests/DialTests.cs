@@ -102,6 +102,12 @@ namespace VpnClient.Tests
             DropLines();
             Until(() => CurrentHandle() != first && RasConnection.GetActiveConnectionByHandle(CurrentHandle()) != null);
             Connected();
+
+            // The user's own 断开 is not dialed again.
+            Click();
+            Disconnected();
+            System.Threading.Thread.Sleep(500);
+            Assert.Empty(RasConnection.GetActiveConnections());
             Check("CbReConn", false);
         }
 

@@ -406,10 +406,13 @@ namespace VpnClient.Window
                 // The handle from the event replaces the stored one, so later Disconnect calls act
                 // on this connection.
                 VPN.rasHandle = e.Connection.Handle;
+                // "断开中..." means the user clicked 断开, so the line is not dialed again.
+                bool byUser = false;
                 // Watcher events may arrive off the UI thread, so control updates are marshalled
                 // through Invoke.
                 this.Invoke(new EventHandler((s, a) =>
                 {
+                    byUser = BtnConnect.Text == "断开中...";
                     BtnConnect.Text = "连接";
                     LabelVPNStatus.Text = "状态：未连接"; 
 
@@ -417,7 +420,7 @@ namespace VpnClient.Window
 
                 // AutoConning is true while HandleTime is dialing, so a drop during a timed redial
                 // does not start a second dial here.
-                if (ReConn&&!AutoConning)
+                if (ReConn&&!AutoConning&&!byUser)
                 {
                     if (string.IsNullOrEmpty(UserName) || string.IsNullOrEmpty(Password))
                     {
