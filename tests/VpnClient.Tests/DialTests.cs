@@ -121,6 +121,14 @@ namespace VpnClient.Tests
             Connected();
             Until(() => CurrentHandle() != first && RasConnection.GetActiveConnectionByHandle(CurrentHandle()) != null);
             Check("CbAutoConn", false);
+
+            // A timed dial that fails gives the button back.
+            Click();
+            Disconnected();
+            Ui(() => Field<RadioButton>("RbOPENVPN").Checked = true);
+            Check("CbAutoConn", true);
+            Assert.Equal("连接", Text("BtnConnect"));
+            Check("CbAutoConn", false);
         }
 
         [Fact]

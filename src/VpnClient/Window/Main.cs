@@ -321,8 +321,8 @@ namespace VpnClient.Window
         {
             
             this.Invoke(new EventHandler((s, a) => { BtnConnect.Text = "自动拨号..."; }));
-               // AutoConning must be reset on every exit path below; while it is true, the
-               // Disconnected handler will not redial.
+               // AutoConning and the button text must be reset on every exit path below; while
+               // AutoConning is true, the Disconnected handler will not redial.
                AutoConning = true;
                try
                {
@@ -360,6 +360,7 @@ namespace VpnClient.Window
                        if (string.IsNullOrEmpty(UserName) || string.IsNullOrEmpty(Password))
                        {
                            AutoConning = false;
+                           BtnConnect.Text = "连接";
                            return;
                           
                        }
@@ -374,21 +375,30 @@ namespace VpnClient.Window
                            if (!VPN.Connect(out msg))
                            {
                                AutoConning = false;
-                               
+                               BtnConnect.Text = "连接";
                                return;
                            }
+                           // As after a click on 连接: the Connected handler sets "断开", or
+                           // TimerBtnConn puts "连接" back after the timeout.
+                           BtnConnect.Text = "连接中...";
                        }
                        catch (Exception)
                        {
                            AutoConning = false; 
+                           BtnConnect.Text = "连接";
                            return;
                        }
 
+                   }
+                   else
+                   {
+                       BtnConnect.Text = "连接";
                    }
                }
                catch (Exception)
                {
                    AutoConning = false; 
+                   BtnConnect.Text = "连接";
                    return;
                }
                AutoConning = false;
