@@ -130,8 +130,8 @@ namespace VpnClient.Com
                     {
                         entry.Options.UsePreSharedKey = true;
                         entry.UpdateCredentials(RasPreSharedKey.Client, PreSharedKey);
-                        entry.Update();
                     }
+                    entry.Update();
 
                     rasDialer.EntryName = AdapterName;
                     rasDialer.PhoneBookPath = RasPhoneBook.GetPhoneBookPath(RasPhoneBookType.AllUsers);
