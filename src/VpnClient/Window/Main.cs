@@ -778,7 +778,10 @@ namespace VpnClient.Window
                 // Brings ListSelectIDS in line with the row's current tick without toggling it.
                 if (lvi.Checked)
                 {
-                    ListSelectIDS.Add(Convert.ToInt32(lvi.SubItems[1].Text));
+                    if (!ListSelectIDS.Contains(Convert.ToInt32(lvi.SubItems[1].Text)))
+                    {
+                        ListSelectIDS.Add(Convert.ToInt32(lvi.SubItems[1].Text));
+                    }
                 }
                 else
                 {
