@@ -7,8 +7,8 @@ namespace VpnClient.Com
     {
         public static string HmacMD5(string source, string key)
         {
-            var hamc = new HMACMD5(Encoding.UTF8.GetBytes(key));
-            var bytes = hamc.ComputeHash(Encoding.UTF8.GetBytes(source));
+            var hmac = new HMACMD5(Encoding.UTF8.GetBytes(key));
+            var bytes = hmac.ComputeHash(Encoding.UTF8.GetBytes(source));
 
             var stringBuilder = new StringBuilder();
             for (int i = 0; i < bytes.Length; i++)
@@ -16,7 +16,7 @@ namespace VpnClient.Com
                 stringBuilder.Append(bytes[i].ToString("x2"));
             }
 
-            hamc.Clear();
+            hmac.Clear();
 
             return stringBuilder.ToString();
         }

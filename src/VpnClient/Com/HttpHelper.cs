@@ -6,9 +6,9 @@ namespace VpnClient.Com
 {
     public class HttpHelper
     {
-        public static int HttpGet(string url, out string reslut)
+        public static int HttpGet(string url, out string result)
         {
-            reslut = string.Empty;
+            result = string.Empty;
 
             try
             {
@@ -23,13 +23,13 @@ namespace VpnClient.Com
                     using (StreamReader streamReader =
                            new StreamReader(stream))
                     {
-                        reslut = streamReader.ReadToEnd();
+                        result = streamReader.ReadToEnd();
                     }
                 }
             }
             catch (Exception ex)
             {
-                reslut = ex.Message;
+                result = ex.Message;
 
                 return -1;
             }

@@ -153,21 +153,21 @@ namespace VpnClient.Com
         [Obsolete]
         public void Init(string adapterName)
         {
-            var conneuctions = RasConnection.GetActiveConnections();
-            if (conneuctions != null && conneuctions.Count > 0)
+            var connections = RasConnection.GetActiveConnections();
+            if (connections != null && connections.Count > 0)
             {
-                for (int i = 0; i < conneuctions.Count; i++)
+                for (int i = 0; i < connections.Count; i++)
                 {
-                    var conneuction = conneuctions[i];
+                    var connection = connections[i];
 
-                    if (conneuction.EntryName == adapterName)
+                    if (connection.EntryName == adapterName)
                     {
-                        if (conneuction.Handle != null)
+                        if (connection.Handle != null)
                         {
-                            var currentConneuction = RasConnection.GetActiveConnectionByHandle(conneuction.Handle);
-                            if (currentConneuction != null)
+                            var currentConnection = RasConnection.GetActiveConnectionByHandle(connection.Handle);
+                            if (currentConnection != null)
                             {
-                                currentConneuction.HangUp();
+                                currentConnection.HangUp();
                             }
                         }
                     }
@@ -198,10 +198,10 @@ namespace VpnClient.Com
             {
                 if (rasHandle != null)
                 {
-                    var conneuction = RasConnection.GetActiveConnectionByHandle(rasHandle);
-                    if (conneuction != null)
+                    var connection = RasConnection.GetActiveConnectionByHandle(rasHandle);
+                    if (connection != null)
                     {
-                        conneuction.HangUp();
+                        connection.HangUp();
                     }
                 }
             }
