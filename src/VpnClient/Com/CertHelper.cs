@@ -26,8 +26,7 @@ namespace VpnClient.Com
                 using (var sslStream = new SslStream(tcpClient.GetStream(), false, ValidateServerCertificate, null))
                 {
                     sslStream.AuthenticateAsClient(hostName);
-                    var certificate = new X509Certificate2(sslStream.RemoteCertificate);
-                    return certificate;
+                    return new X509Certificate2(sslStream.RemoteCertificate);
                 }
             }
         }
