@@ -23,7 +23,7 @@ namespace VpnClient.Com
 
         public static string MD5(string source)
         {
-            var bytes = System.Text.Encoding.UTF8.GetBytes(source);
+            var bytes = Encoding.UTF8.GetBytes(source);
 
             bytes = new MD5CryptoServiceProvider().ComputeHash(bytes);
 

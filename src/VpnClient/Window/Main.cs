@@ -55,8 +55,8 @@ namespace VpnClient.Window
         /// <summary>
         /// Host, credentials and protocol are set by InitVpnParameters before each dial.
         /// </summary>
-        private VpnClient.Com.Vpn VPN = new Vpn("", "", "", "", VpnProtocol.NULL, false, EncryptionT.NONE);
-        private DotRas.RasConnectionWatcher rasConnWatcher = new RasConnectionWatcher();
+        private Vpn VPN = new Vpn("", "", "", "", VpnProtocol.NULL, false, EncryptionT.NONE);
+        private RasConnectionWatcher rasConnWatcher = new RasConnectionWatcher();
         //构造函数
         public Main()
         {
@@ -910,12 +910,12 @@ namespace VpnClient.Window
 
         private void LinkLabVps_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            System.Diagnostics.Process.Start("http://pptp.vps-provider.example/");
+            Process.Start("http://pptp.vps-provider.example/");
         }
 
         private void LinkLabVpn_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            System.Diagnostics.Process.Start("http://www.vpn-provider.example/");
+            Process.Start("http://www.vpn-provider.example/");
         }
 
         private void 全选ToolStripMenuItem_Click(object sender, EventArgs e)
