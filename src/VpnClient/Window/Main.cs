@@ -220,23 +220,22 @@ namespace VpnClient.Window
             ColumnHeader3.TextAlign = HorizontalAlignment.Center;
             ColumnHeader3.DisplayIndex = 2;
             ColumnHeader3.Width = 120;
-            ColumnHeader5.Text = "负载";
-            ColumnHeader5.TextAlign = HorizontalAlignment.Center;
-            ColumnHeader5.DisplayIndex = 3;
-            ColumnHeader5.Width = 50;
-            ColumnHeader4.Text = "状态";
+            ColumnHeader4.Text = "负载";
             ColumnHeader4.TextAlign = HorizontalAlignment.Center;
-            ColumnHeader4.DisplayIndex = 4;
-            ColumnHeader4.Width = 70;
+            ColumnHeader4.DisplayIndex = 3;
+            ColumnHeader4.Width = 50;
+            ColumnHeader5.Text = "状态";
+            ColumnHeader5.TextAlign = HorizontalAlignment.Center;
+            ColumnHeader5.DisplayIndex = 4;
+            ColumnHeader5.Width = 70;
 
 
-            // Columns are added as ID, line, load, status to match the subitem order; the variable
-            // numbers do not follow the positions.
+            // Columns are added as ID, line, load, status to match the subitem order.
             LvLines.Columns.AddRange(new ColumnHeader[]{ColumnHeader1,
 			ColumnHeader2,
 			ColumnHeader3,
-			ColumnHeader5,
-            ColumnHeader4});
+			ColumnHeader4,
+            ColumnHeader5});
 
             LvLines.View = System.Windows.Forms.View.Details;
             LvLines.CheckBoxes = true;
